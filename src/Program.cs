@@ -64,6 +64,8 @@ namespace las_info_xml
             process.EnableRaisingEvents = false;
 			process.StartInfo = psi;
             process.Start();
+            // Drain stderr too, so its pipe can't fill.
+            process.BeginErrorReadLine();
 
             // Read stdout to the end before waiting, so the tool can't block on a full output pipe
             // while we wait for it to exit.

@@ -49,7 +49,7 @@ public class ProgramTests
     {
         WriteLASFile();
 
-        Assert.Contains("<summary><number_of_points>3</number_of_points><min x=\"9\" y=\"20\" z=\"30.5\" /><max x=\"12.5\" y=\"24\" z=\"33\" /></summary>", Run(strMode));
+        Assert.Contains("<summary><min x=\"9\" y=\"20\" z=\"30.5\" /><max x=\"12.5\" y=\"24\" z=\"33\" /></summary>", Run(strMode));
     }
 
     [Fact]

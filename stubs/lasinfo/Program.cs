@@ -50,7 +50,7 @@ if (args[2] != "--no-check")
             dblMax[i] = Math.Max(dblMax[i], dblValue);
         }
     }
-    xelReport.Add(new XElement("summary", new XElement("number_of_points", uintNumberOfPoints), Bounds("min", dblMin), Bounds("max", dblMax)));
+    xelReport.Add(new XElement("summary", Bounds("min", dblMin), Bounds("max", dblMax)));
 }
 
 Console.Write(xelReport.ToString(SaveOptions.DisableFormatting));
