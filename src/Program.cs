@@ -37,19 +37,19 @@ namespace las_info_xml
             // spaces; a null path becomes an empty one.
             string strQuotedInput = (strInputLASFile ?? "").Replace("\"", "\\\"");
 
-            string strPeakArgs = "";
+            string strToolArgs = "";
             if (blnUseNoCheck) 
             {
-                strPeakArgs = "-i " + "\"" + strQuotedInput + "\"" + " --no-check " + "--xml ";
+                strToolArgs = "-i " + "\"" + strQuotedInput + "\"" + " --no-check " + "--xml ";
             }
             else
             {
-                strPeakArgs = "-i " + "\"" + strQuotedInput + "\"" + " --xml ";
+                strToolArgs = "-i " + "\"" + strQuotedInput + "\"" + " --xml ";
             }
 
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.FileName = strExecutablePath;
-            psi.Arguments = strPeakArgs;
+            psi.Arguments = strToolArgs;
             psi.WindowStyle = ProcessWindowStyle.Hidden;
             psi.CreateNoWindow = true;
             // Redirecting output requires UseShellExecute to be false.
