@@ -69,11 +69,11 @@ namespace las_info_xml
 
             // Read stdout to the end before waiting, so the tool can't block on a full output pipe
             // while we wait for it to exit.
-            string strOutputReadAll1 = process.StandardOutput.ReadToEnd();
+            string strOutputReadAll = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
 
             // If the tool wrote nothing, an existing XML file is left as it was.
-            if (strOutputReadAll1.Length > 0) 
+            if (strOutputReadAll.Length > 0) 
             {
                 if (File.Exists(strOutputXMLPath))
                 {
@@ -82,10 +82,10 @@ namespace las_info_xml
 
                 TextWriter AppendToFileObj; 
                 AppendToFileObj = new StreamWriter(strOutputXMLPath);
-                AppendToFileObj.Write(strOutputReadAll1);
+                AppendToFileObj.Write(strOutputReadAll);
                 AppendToFileObj.Close();
-                Console.Write(strOutputReadAll1);
-                strOutputReadAll1 = "";
+                Console.Write(strOutputReadAll);
+                strOutputReadAll = "";
             }			
         }
     }
